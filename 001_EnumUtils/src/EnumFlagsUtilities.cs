@@ -1,0 +1,108 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace EnumUtils
+{
+    public static class EnumFlagsUtilities
+    {
+		/// <summary>
+		/// Provides the ability to iterate over each enumeration flag defined in an enumeration flag enumeration.
+		/// </summary>
+		/// <param name="enumerationFlagsToProcess">The flag enumeration to iterator over.</param>
+		/// <param name="operation">The delegate that should be defined to perform an operation on each flag in the enumeration.</param>
+        public static void ForeachEnumFlag(Enum enumerationFlagsToProcess, Action<Enum> operation)
+        {
+            BitArray bits = ConvertEnumToBitArray(enumerationFlagsToProcess);
+
+            // Walks from the highest bit down, so the operation sees flags in descending order,
+            // unlike GetGenericEnumerator.
+            for (int bitIndex = bits.Count - 1; bitIndex >= 0; bitIndex--)
+            {
+                // An unset bit shifts to 0; a set bit gives its flag value, e.g. bit 3 gives 8.
+                ulong bitValue = Convert.ToUInt64(bits[bitIndex]) << bitIndex;
+                // Enum.Parse accepts a numeric string and does not require the value to be a named
+                // member.
+                Enum enumFlag = (Enum)Enum.Parse(enumerationFlagsToProcess.GetType(), bitValue.ToString());
+
+                // Skips the zero values produced by unset bits.
+                if (IsFlagDefined(enumFlag))
+                    operation(enumFlag);
+            }
+
+		}
+		
+		/// <summary>
+		/// Converts the enumeration flag enumeration into a C# BitArray.
+		/// </summary>
+		/// <param name="enumerationFlagsToProcess">The enumeration of flags to convert to a BitArray.</param>
+		/// <returns>The BitArray representation of the enumeration.</returns>
+        public static BitArray ConvertEnumToBitArray(Enum enumerationFlagsToProcess)
+        {
+            Type enumFlagType = Enum.GetUnderlyingType(enumerationFlagsToProcess.GetType());
+            object enumFlagValue = Convert.ChangeType(enumerationFlagsToProcess, enumFlagType);
+            // The dynamic cast picks the BitConverter.GetBytes overload that matches the
+            // underlying type, so the array has 8 bits per byte of that type, e.g. 32 bits for an
+            // int-based enumeration.
+            BitArray bits = new BitArray(System.BitConverter.GetBytes((dynamic)enumFlagValue));
+            return bits;
+		}
+		
+		/// <summary>
+		/// Determines whether or not the enumeration flag is defined or not.
+		/// </summary>
+		/// <param name="flagToTest">The flag to test.</param>
+		/// <returns><c>true</c> if the flag is defined; otherwise, <c>false</c>.</returns>
+		public static bool IsFlagDefined(Enum flagToTest)
+        {
+            // An unnamed value formats as its number, so this rejects only a zero value that has
+            // no member name.
+            return flagToTest.ToString() != "0";
+        }
+
+		/// <summary>
+		/// Gets an enumerator for the enumeration of enumerations.
+		/// </summary>
+		/// <param name="enumFlags">The enum flags to process.</param>
+		/// <returns>The enumerator that allows you to iterate over each enumeration flag.</returns>
+		public static IEnumerator<Enum> GetGenericEnumerator(Enum enumFlags)
+        {
+            BitArray bits = EnumFlagsUtilities.ConvertEnumToBitArray(enumFlags);
+            int bitIndex = 0;
+            foreach (bool bit in bits)
+            {
+                // Ascending order: bitIndex counts up from the least significant bit.
+                ulong bitValue = Convert.ToUInt64(bit) << bitIndex;
+                bitIndex++;
+                var enumFlag = (Enum)Enum.Parse(enumFlags.GetType(), bitValue.ToString());
+                if (EnumFlagsUtilities.IsFlagDefined(enumFlag))
+                {
+                    yield return enumFlag;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Yields one bool per bit, not enumeration values.
+        /// </summary>
+        public static IEnumerator GetEnumerator(Enum enumFlags)
+        {
+            BitArray bits = EnumFlagsUtilities.ConvertEnumToBitArray(enumFlags);
+            return bits.GetEnumerator();
+        }
+
+		/// <summary>
+		/// Determines whether the specified enumeration has a Flags attribute.
+		/// </summary>
+		/// <param name="enumerationToTest">The enumeration to test.</param>
+		/// <returns><c>true</c> if it has the attribute; otherwise, <c>false</c>.</returns>
+		public static bool DoesEnumHaveFlagsAttribute(Enum enumerationToTest)
+        {
+            return enumerationToTest.GetType()
+                  .GetCustomAttributes(false)
+                  .OfType<System.FlagsAttribute>()
+                  .Any();
+        }
+    }
+}

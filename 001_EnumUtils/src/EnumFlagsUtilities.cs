@@ -104,5 +104,41 @@ namespace EnumUtils
                   .OfType<System.FlagsAttribute>()
                   .Any();
         }
+
+		/// <summary>
+		/// Converts the enumeration flag enumeration into the sequence of its set flags, lowest first.
+		/// </summary>
+		/// <param name="flagEnum">The enumeration of flags to convert.</param>
+		/// <returns>The set flags of the enumeration, each as its own enumeration value.</returns>
+		public static IEnumerable<TEnum> ConvertFlagEnumToIEnumerable<TEnum>(TEnum flagEnum) where TEnum : IConvertible
+        {
+            IEnumerator<Enum> enumFlags = GetGenericEnumerator((Enum)(object)flagEnum);
+            while (enumFlags.MoveNext())
+                yield return (TEnum)(object)enumFlags.Current;
+        }
+
+		/// <summary>
+		/// Shifts the underlying value of the enumeration flag enumeration to the left; bits shifted past its width are dropped.
+		/// </summary>
+		/// <param name="flagEnum">The enumeration of flags to shift.</param>
+		/// <param name="timesToShift">The number of bits to shift by.</param>
+		/// <returns>The shifted enumeration.</returns>
+		public static TEnum BitShiftLeft<TEnum>(TEnum flagEnum, int timesToShift) where TEnum : IConvertible
+        {
+            dynamic enumFlagValue = Convert.ChangeType(flagEnum, Enum.GetUnderlyingType(flagEnum.GetType()));
+            return (TEnum)Enum.ToObject(flagEnum.GetType(), enumFlagValue << timesToShift);
+        }
+
+		/// <summary>
+		/// Shifts the underlying value of the enumeration flag enumeration to the right.
+		/// </summary>
+		/// <param name="flagEnum">The enumeration of flags to shift.</param>
+		/// <param name="timesToShift">The number of bits to shift by.</param>
+		/// <returns>The shifted enumeration.</returns>
+		public static TEnum BitShiftRight<TEnum>(TEnum flagEnum, int timesToShift) where TEnum : IConvertible
+        {
+            dynamic enumFlagValue = Convert.ChangeType(flagEnum, Enum.GetUnderlyingType(flagEnum.GetType()));
+            return (TEnum)Enum.ToObject(flagEnum.GetType(), enumFlagValue >> timesToShift);
+        }
     }
 }

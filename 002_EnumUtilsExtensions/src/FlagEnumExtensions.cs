@@ -45,7 +45,7 @@ namespace EnumUtils.Extensions {
 			// Non-flags enums are rejected here; AsEnumerable splits the value into individual
 			// flags, which only has meaning for a Flags enumeration.
 			Contract.Requires<ArgumentException>(
-				FlagEnumUtilities.DoesEnumHaveFlagsAttribute(flagEnum),
+				EnumFlagsUtilities.DoesEnumHaveFlagsAttribute(flagEnum),
 				"Passed enum is not a flags enumeration.");
 
 
@@ -53,7 +53,7 @@ namespace EnumUtils.Extensions {
 			// abstract static type is rejected above, since only a concrete enum can be
 			// dispatched.
 			return
-				FlagEnumUtilities.
+				EnumFlagsUtilities.
 					ConvertFlagEnumToIEnumerable<TEnum>((dynamic)flagEnum);
 		}
 
@@ -85,10 +85,10 @@ namespace EnumUtils.Extensions {
 			// enumeration or a concrete type.
 			Contract.Requires<ArgumentNullException>(!Equals(flagEnum, null));
 
-			// The (dynamic) cast defers overload choice to run time, so FlagEnumUtilities receives
+			// The (dynamic) cast defers overload choice to run time, so EnumFlagsUtilities receives
 			// the concrete enum type of flagEnum rather than System.Enum.
 			return
-				FlagEnumUtilities.
+				EnumFlagsUtilities.
 					BitShiftLeft<TEnum>(
 						(dynamic)flagEnum,
 						timesToShift);
@@ -122,7 +122,7 @@ namespace EnumUtils.Extensions {
 			Contract.Requires<ArgumentNullException>(!Equals(flagEnum, null));
 
 			return
-				FlagEnumUtilities.
+				EnumFlagsUtilities.
 					BitShiftRight<TEnum>(
 						(dynamic)flagEnum,
 						timesToShift);

@@ -22,9 +22,9 @@ namespace EnumUtils
             {
                 // An unset bit shifts to 0; a set bit gives its flag value, e.g. bit 3 gives 8.
                 ulong bitValue = Convert.ToUInt64(bits[bitIndex]) << bitIndex;
-                // Enum.Parse accepts a numeric string and does not require the value to be a named
-                // member.
-                Enum enumFlag = (Enum)Enum.Parse(enumerationFlagsToProcess.GetType(), bitValue.ToString());
+                // Enum.ToObject keeps the bit pattern, so the sign bit of a signed type stays in
+                // range, and does not require the value to be a named member.
+                Enum enumFlag = (Enum)Enum.ToObject(enumerationFlagsToProcess.GetType(), bitValue);
 
                 // Skips the zero values produced by unset bits.
                 if (IsFlagDefined(enumFlag))
@@ -44,7 +44,10 @@ namespace EnumUtils
             object enumFlagValue = Convert.ChangeType(enumerationFlagsToProcess, enumFlagType);
             // The dynamic cast picks the BitConverter.GetBytes overload that matches the
             // underlying type, so the array has 8 bits per byte of that type, e.g. 32 bits for an
-            // int-based enumeration.
+            // int-based enumeration. BitConverter has no overload for a one-byte type, so a byte or
+            // sbyte value is read as a one-byte array.
+            if (enumFlagValue is byte || enumFlagValue is sbyte)
+                return new BitArray(new[] { (byte)Convert.ToInt64(enumFlagValue) });
             BitArray bits = new BitArray(System.BitConverter.GetBytes((dynamic)enumFlagValue));
             return bits;
 		}
@@ -56,9 +59,8 @@ namespace EnumUtils
 		/// <returns><c>true</c> if the flag is defined; otherwise, <c>false</c>.</returns>
 		public static bool IsFlagDefined(Enum flagToTest)
         {
-            // An unnamed value formats as its number, so this rejects only a zero value that has
-            // no member name.
-            return flagToTest.ToString() != "0";
+            // Rejects a zero value, named or not.
+            return !flagToTest.Equals(Enum.ToObject(flagToTest.GetType(), 0));
         }
 
 		/// <summary>
@@ -75,7 +77,7 @@ namespace EnumUtils
                 // Ascending order: bitIndex counts up from the least significant bit.
                 ulong bitValue = Convert.ToUInt64(bit) << bitIndex;
                 bitIndex++;
-                var enumFlag = (Enum)Enum.Parse(enumFlags.GetType(), bitValue.ToString());
+                var enumFlag = (Enum)Enum.ToObject(enumFlags.GetType(), bitValue);
                 if (EnumFlagsUtilities.IsFlagDefined(enumFlag))
                 {
                     yield return enumFlag;

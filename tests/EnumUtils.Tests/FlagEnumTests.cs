@@ -11,6 +11,15 @@ public enum Permissions { Read = 1, Write = 2, Execute = 4 }
 
 public enum Color { Red = 1, Green = 2 }
 
+[Flags]
+public enum NamedZero { None = 0, Read = 1, Write = 2, Execute = 4 }
+
+[Flags]
+public enum Small : byte { Low = 1, High = 128 }
+
+[Flags]
+public enum Signed { Low = 1, Sign = int.MinValue }
+
 public class EnumFlagsUtilitiesTests
 {
     [Fact]
@@ -63,6 +72,35 @@ public class EnumFlagsUtilitiesTests
     {
         Assert.True(EnumFlagsUtilities.DoesEnumHaveFlagsAttribute(Permissions.Read));
         Assert.False(EnumFlagsUtilities.DoesEnumHaveFlagsAttribute(Color.Red));
+    }
+
+    [Fact]
+    public void ForeachEnumFlag_SkipsNamedZero()
+    {
+        var seen = new List<Enum>();
+        EnumFlagsUtilities.ForeachEnumFlag(NamedZero.Read | NamedZero.Execute, seen.Add);
+        Assert.Equal(new Enum[] { NamedZero.Execute, NamedZero.Read }, seen);
+    }
+
+    [Fact]
+    public void ByteEnum_HasEightBitsAndWalksBothFlags()
+    {
+        Enum value = Small.High | Small.Low;
+        BitArray bits = EnumFlagsUtilities.ConvertEnumToBitArray(value);
+        Assert.Equal(8, bits.Count);
+        Assert.True(bits[0] && bits[7]);
+        var seen = new List<Enum>();
+        for (var flags = EnumFlagsUtilities.GetGenericEnumerator(value); flags.MoveNext();)
+            seen.Add(flags.Current);
+        Assert.Equal(new Enum[] { Small.Low, Small.High }, seen);
+    }
+
+    [Fact]
+    public void ForeachEnumFlag_WalksTheSignBit()
+    {
+        var seen = new List<Enum>();
+        EnumFlagsUtilities.ForeachEnumFlag(Signed.Sign | Signed.Low, seen.Add);
+        Assert.Equal(new Enum[] { Signed.Sign, Signed.Low }, seen);
     }
 }
 

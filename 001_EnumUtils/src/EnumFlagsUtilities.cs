@@ -132,7 +132,7 @@ namespace EnumUtils
         }
 
 		/// <summary>
-		/// Shifts the underlying value of the enumeration flag enumeration to the right.
+		/// Shifts the underlying value of the enumeration flag enumeration to the right; the top bits are filled with zeros.
 		/// </summary>
 		/// <param name="flagEnum">The enumeration of flags to shift.</param>
 		/// <param name="timesToShift">The number of bits to shift by.</param>
@@ -140,7 +140,11 @@ namespace EnumUtils
 		public static TEnum BitShiftRight<TEnum>(TEnum flagEnum, int timesToShift) where TEnum : IConvertible
         {
             dynamic enumFlagValue = Convert.ChangeType(flagEnum, Enum.GetUnderlyingType(flagEnum.GetType()));
-            return (TEnum)Enum.ToObject(flagEnum.GetType(), enumFlagValue >> timesToShift);
+            // Shifts the unsigned bit pattern of the same width, so a set sign bit moves down like any
+            // other flag and is not copied into the bits below it.
+            ulong bitPattern = unchecked((ulong)(long)enumFlagValue)
+                & (ulong.MaxValue >> (64 - ConvertEnumToBitArray((Enum)(object)flagEnum).Count));
+            return (TEnum)Enum.ToObject(flagEnum.GetType(), bitPattern >> timesToShift);
         }
     }
 }

@@ -125,6 +125,8 @@ public class FlagEnumExtensionsTests
     {
         Enum value = Permissions.Execute;
         Assert.Equal(Permissions.Read, value.BitShiftRight<Permissions>(2));
+        Enum signBit = Signed.Sign;
+        Assert.Equal((Signed)(1 << 30), signBit.BitShiftRight<Signed>(1));
     }
 
     [Fact]

@@ -48,8 +48,7 @@ namespace EnumUtils
             // sbyte value is read as a one-byte array.
             if (enumFlagValue is byte || enumFlagValue is sbyte)
                 return new BitArray(new[] { (byte)Convert.ToInt64(enumFlagValue) });
-            BitArray bits = new BitArray(System.BitConverter.GetBytes((dynamic)enumFlagValue));
-            return bits;
+            return new BitArray(BitConverter.GetBytes((dynamic)enumFlagValue));
 		}
 		
 		/// <summary>
@@ -90,8 +89,7 @@ namespace EnumUtils
         /// </summary>
         public static IEnumerator GetEnumerator(Enum enumFlags)
         {
-            BitArray bits = EnumFlagsUtilities.ConvertEnumToBitArray(enumFlags);
-            return bits.GetEnumerator();
+            return EnumFlagsUtilities.ConvertEnumToBitArray(enumFlags).GetEnumerator();
         }
 
 		/// <summary>
@@ -103,7 +101,7 @@ namespace EnumUtils
         {
             return enumerationToTest.GetType()
                   .GetCustomAttributes(false)
-                  .OfType<System.FlagsAttribute>()
+                  .OfType<FlagsAttribute>()
                   .Any();
         }
 
